@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum HeroState
+{
+  Invisible,
+  DeadIntro,
+  Flying,
+  Dying,
+  Plowing,
+  RainbowJet,
+  Dead,
+  Reviving,
+  Shooting
+}
