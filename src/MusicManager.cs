@@ -1,27 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// The order matters only by name here; clips are chosen through GetClipForSongName, not by
-/// enumeration value.
-/// </summary>
-public enum SongName
-{
-    Earth,
-	Intro,
-	Pluto,
-	Jupiter,
-	Mars,
-	Mercury,
-	Neptune,
-	Saturn,
-	Uranus,
-	Venus,
-	Rainbow,
-	Sun,
-    Title
-}
-
-/// <summary>
 /// Persistent singleton; every song gets its own MusicPlayer, so the old track can fade out while
 /// the new one fades in.
 /// </summary>
