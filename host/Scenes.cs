@@ -79,7 +79,7 @@ public static class Scenes
 		spawner.SquareFloater = Floater("SquareFloater", Vector3.one, explosion);
 		spawner.LowObstacle = Obstacle("LowObstacle", 0.4f, new Vector3(2, 0.8f, 1), explosion);
 		spawner.SquareObstacle = Obstacle("SquareObstacle", 0.5f, Vector3.one, explosion);
-		spawner.ThinObstacle = Obstacle("ThinObstacle", 1, new Vector3(0.3f, 2, 0.3f), explosion);
+		spawner.ThinObstacle = Obstacle("ThinObstacle", 1, new Vector3(0.3f, 2, 1), explosion);
 		GameObject boss = Prefab(Enemy("Boss", new Vector3(0, 1.5f, 0), Vector3.one));
 		boss.tag = "Boss";
 		boss.AddComponent<GroundMover>();
@@ -216,7 +216,9 @@ public static class Scenes
 		controller.HeroBulletObject = Prefab(bullet);
 		controller.StartTombObject = Prefab(Sprite(Make("Tomb", Vector3.zero, new Vector3(0.4f, 0.5f, 0.2f))));
 		controller.SpawnHeroEffectObject = Prefab(Sprite(Make("SpawnHeroEffect", new Vector3(0, 1, -8.7f), Vector3.one)));
-		controller.ContinueMenuObject = Prefab(Text("ContinueMenu", guiCentre, ""));
+		GameObject continueMenu = Text("ContinueMenu", guiCentre, "");
+		continueMenu.AddComponent<ContinueMenu>();
+		controller.ContinueMenuObject = Prefab(continueMenu);
 	}
 
 	static GameObject Enemy(string name, Vector3 position, Vector3 scale)

@@ -48,8 +48,8 @@ public class EnemyFloater : MonoBehaviour {
 	}
 
 	public void RandomSpawn () {
-		// The int overload of Random.Range excludes its upper bound, so this only returns -1 or 0.
-		float pctX = Random.Range(-1, 1);
+		// The float overload covers the whole lane, left edge to right edge.
+		float pctX = Random.Range(-1f, 1f);
 		float pctY = Random.Range(0.33f, 1f);
 
 		Spawn(pctX, pctY);

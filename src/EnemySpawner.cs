@@ -190,9 +190,8 @@ public class EnemySpawner : MonoBehaviour {
 			}
 
 			randomPctY = Random.Range(0.3f, 1f);
-			// The int overload makes this -1 or 0 only, so single spawns fall on the left edge or
-			// center.
-			randomPctX = Random.Range(-1, 1);
+			// The float overload covers the whole lane, left edge to right edge.
+			randomPctX = Random.Range(-1f, 1f);
 			// 0-7 covers every PatternType; None (0) yields a single enemy, so 1 in 8 entries are
 			// singles.
 			patternType = Random.Range(0, 8);

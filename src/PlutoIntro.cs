@@ -76,6 +76,7 @@ public class PlutoIntro : MonoBehaviour
                     introState = IntroState.Inactive;
                     IntroText1.SetActive(false);
                     IntroText2.SetActive(false);
+                    LevelTitle.SetActive(true);
 
                     // Play and enemy spawning start only after the intro ends; the object then
                     // destroys itself so the intro cannot run again.

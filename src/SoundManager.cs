@@ -122,7 +122,7 @@ public class SoundManager : MonoBehaviour
     audioSources[nextAudioIndex].Stop();
     audioSources[nextAudioIndex].PlayOneShot(clip);
     nextAudioIndex++;
-    if(nextAudioIndex >= audioSources.Length-1)
+    if(nextAudioIndex >= audioSources.Length)
     {
       nextAudioIndex = 0;
     }

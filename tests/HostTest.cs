@@ -29,4 +29,38 @@ public abstract class HostTest
 			Program.Command(command);
 		}
 	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, at most the given seconds; true if it held.
+	/// </summary>
+	protected static bool Until(System.Func<bool> condition, float seconds)
+	{
+		for (int frame = 0; frame < seconds * 60 && !condition(); frame++)
+		{
+			Engine.Step();
+		}
+		return condition();
+	}
+
+	/// <summary>
+	/// One enemy placed by the spawner's own event, as the timeline would.
+	/// </summary>
+	protected static GameObject Spawn(GameObject prefab, float pctX, float pctY)
+	{
+		new EnemySpawner.EnemySpawnEvent(prefab, 0, pctX, pctY).Activate();
+		GameObject[] all = GameObject.FindGameObjectsWithTag(prefab.tag);
+		return all[all.Length - 1];
+	}
+
+	/// <summary>
+	/// A planet level with the camera's drop-in skipped, the timeline stopped and the hero at x 0
+	/// and the given height.
+	/// </summary>
+	protected void Fly(string level, float heroY)
+	{
+		Start(level);
+		Do("press Return");
+		EnemySpawner.Instance.allowEnemiesToSpawn = false;
+		HeroController.Instance.transform.position = new Vector3(0, heroY, -8.7f);
+	}
 }
