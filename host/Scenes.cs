@@ -24,9 +24,13 @@ public static class Scenes
 			{
 				Engine.AddScene(level.ToString(), Title);
 			}
-			else if (level == AppState.Ending || Constants.IsBridgeLevel(level.ToString()))
+			else if (level == AppState.Ending)
 			{
-				Engine.AddScene(level.ToString(), Managers);
+				Engine.AddScene(level.ToString(), Ending);
+			}
+			else if (Constants.IsBridgeLevel(level.ToString()))
+			{
+				Engine.AddScene(level.ToString(), () => Bridge(level));
 			}
 			else
 			{
@@ -40,7 +44,8 @@ public static class Scenes
 		Managers();
 		Camera main = MainCamera(new Vector3(0, 10, -1200));
 		GuiCamera();
-		GameObject pluto = SolarSystem();
+		GameObject sun;
+		GameObject pluto = SolarSystem(out sun);
 
 		TitleMenu menu = Make("TitleMenu", Vector3.zero, Vector3.one).AddComponent<TitleMenu>();
 		menu.planetPluto = pluto;
@@ -57,14 +62,7 @@ public static class Scenes
 
 	static void Planet(AppState level)
 	{
-		Managers();
-		MainCamera(new Vector3(0, 1, -10)).gameObject.AddComponent<HeroCamera>();
-		GuiCamera();
-		Make("GameManager", Vector3.zero, Vector3.one).AddComponent<GameManager>();
-		Make("MathHelper", Vector3.zero, Vector3.one).AddComponent<MathHelper>();
-		GameObject explosion = Explosion();
-		Hero(explosion);
-
+		GameObject explosion = LevelStart();
 		PlutoIntro intro = null;
 		if (level == AppState.Pluto)
 		{
@@ -89,13 +87,68 @@ public static class Scenes
 		spawner.BossObject = boss;
 		spawner.StarBridgeObject = StarBridge();
 
-		GroundTiler();
-		GameObject title = LevelTitle(level.ToString().ToUpper());
+		GameObject title = LevelEnd(level.ToString().ToUpper());
 		if (intro != null)
 		{
 			intro.LevelTitle = title;
 		}
+	}
+
+	static void Bridge(AppState level)
+	{
+		GameObject explosion = LevelStart();
+		GameObject guardian = Prefab(Enemy("Guardian", new Vector3(0, 2, 0), Vector3.one));
+		guardian.AddComponent<GroundMover>();
+		EnemyGuardian enemyGuardian = guardian.AddComponent<EnemyGuardian>();
+		enemyGuardian.ExplosionObject = explosion;
+		enemyGuardian.BulletObject = EnemyBullet();
+		Make("RainbowSpawner", Vector3.zero, Vector3.one).AddComponent<RainbowSpawner>().GuardianObject = guardian;
+
+		RainbowPlanet planet = Sprite(Make("RainbowPlanet", new Vector3(0, -20, 100), Vector3.one * 20)).AddComponent<RainbowPlanet>();
+		planet.targetY = 10;
+		planet.finalScale = 2;
+		LevelEnd("RAINBOW BRIDGE");
+	}
+
+	/// <summary>
+	/// What the planet and bridge levels share first: managers, cameras, GameManager, MathHelper
+	/// and the hero; returns the explosion prefab.
+	/// </summary>
+	static GameObject LevelStart()
+	{
+		Managers();
+		MainCamera(new Vector3(0, 1, -10)).gameObject.AddComponent<HeroCamera>();
+		GuiCamera();
+		Make("GameManager", Vector3.zero, Vector3.one).AddComponent<GameManager>();
+		Make("MathHelper", Vector3.zero, Vector3.one).AddComponent<MathHelper>();
+		GameObject explosion = Explosion();
+		Hero(explosion);
+		return explosion;
+	}
+
+	/// <summary>
+	/// What the levels share last: the ground, the level title (returned) and the message line.
+	/// </summary>
+	static GameObject LevelEnd(string levelName)
+	{
+		GroundTiler();
+		GameObject title = LevelTitle(levelName);
 		PrintOnScreen();
+		return title;
+	}
+
+	static void Ending()
+	{
+		Managers();
+		MainCamera(new Vector3(0, 0, -10));
+		GuiCamera();
+		GameObject sun;
+		EndingSequence ending = Make("EndingSequence", Vector3.zero, Vector3.one).AddComponent<EndingSequence>();
+		ending.planetPluto = SolarSystem(out sun);
+		ending.sunTransform = sun.transform;
+		ending.AirExplosion = Explosion();
+		ending.GroundExplosion = Explosion();
+		ending.HeroAscendant = Sprite(Make("HeroAscendant", new Vector3(0, -80, 0), Vector3.one * 5));
 	}
 
 	/// <summary>
@@ -161,9 +214,10 @@ public static class Scenes
 	/// <summary>
 	/// The nine planets, tagged "Planet", and the Sun with its four spinning layers; returns Pluto.
 	/// </summary>
-	static GameObject SolarSystem()
+	static GameObject SolarSystem(out GameObject sun)
 	{
 		GameObject pluto = null;
+		sun = null;
 		foreach (PlanetName planetName in Enum.GetValues<PlanetName>())
 		{
 			float x = ((int)planetName % 2 == 0 ? 1 : -1) * (int)planetName * 1.5f;
@@ -171,11 +225,12 @@ public static class Scenes
 			planet.AddComponent<SolarSystemPlanet>().planetName = planetName;
 			if (planetName == PlanetName.Sun)
 			{
-				PlanetSun sun = planet.AddComponent<PlanetSun>();
-				sun.body = Sprite(Make("body", Vector3.zero, Vector3.one, planet.transform));
-				sun.black = Sprite(Make("black", Vector3.zero, Vector3.one, planet.transform));
-				sun.orange = Sprite(Make("orange", Vector3.zero, Vector3.one, planet.transform));
-				sun.white = Sprite(Make("white", Vector3.zero, Vector3.one, planet.transform));
+				PlanetSun layers = planet.AddComponent<PlanetSun>();
+				layers.body = Sprite(Make("body", Vector3.zero, Vector3.one, planet.transform));
+				layers.black = Sprite(Make("black", Vector3.zero, Vector3.one, planet.transform));
+				layers.orange = Sprite(Make("orange", Vector3.zero, Vector3.one, planet.transform));
+				layers.white = Sprite(Make("white", Vector3.zero, Vector3.one, planet.transform));
+				sun = planet;
 			}
 			else
 			{
@@ -194,7 +249,7 @@ public static class Scenes
 	/// </summary>
 	static void Hero(GameObject explosion)
 	{
-		GameObject hero = Make("Hero", new Vector3(0, 1, -8.7f), Vector3.one * 0.5f);
+		GameObject hero = Make("Hero", new Vector3(0, 1, -8.7f), Vector3.one * 0.25f);
 		hero.tag = "Player";
 		hero.layer = LayerMask.NameToLayer("Hero");
 		hero.AddComponent<Rigidbody>();

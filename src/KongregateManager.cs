@@ -62,9 +62,8 @@ public class KongregateManager : MonoBehaviour
         string escapedUsername = webUsername.Replace("\\", "\\\\").Replace("'", "\\'");
         Application.ExternalEval("console.log('Epic Skater: webUsername is " + escapedUsername + "');");
 
-        // Invoke looks the method up by name on this component; no method named
-        // SubmitLeaderboardDataToKongregate appears in this class.
-        Invoke("SubmitLeaderboardDataToKongregate", 1f);
+        // Invoke looks the method up by name on this component.
+        Invoke("SubmitLeaderboardData", 1f);
     }
 
     public string GetUsername()
@@ -78,7 +77,11 @@ public class KongregateManager : MonoBehaviour
         SubmitStat("True Score", ScoreManager.Instance.GetTrueScore());
     }
 
+    /// <summary>
+    /// Submits to the page's leaderboard through its API, kongregate.stats.submit(name, value).
+    /// </summary>
     public void SubmitStat( string leaderboardName, int value )
     {
+        Application.ExternalEval("kongregate.stats.submit('" + leaderboardName + "', " + value.ToString() + ");");
     }
 }

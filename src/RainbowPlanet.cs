@@ -31,10 +31,9 @@ public class RainbowPlanet: MonoBehaviour
     {
         baseScaleX = transform.localScale.x;
         baseScaleY = transform.localScale.y;
-        // deltaScaleX is still 0 here, so this equals baseScaleX * finalScale, and the end scale
-        // is base * (1 + finalScale).
-        deltaScaleX = baseScaleX * finalScale - deltaScaleX;
-        deltaScaleY = baseScaleY * finalScale - deltaScaleY;
+        // Grows from the base scale to base * finalScale.
+        deltaScaleX = baseScaleX * finalScale - baseScaleX;
+        deltaScaleY = baseScaleY * finalScale - baseScaleY;
 
         // Only the distance is kept; the planet always moves up, whichever side targetY is on.
         speed = Mathf.Abs(transform.position.y - targetY) / duration;

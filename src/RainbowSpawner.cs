@@ -292,12 +292,12 @@ public class RainbowSpawner: MonoBehaviour
         if (activeGuardians < maxActiveGuardians)
         {
 
-            // Going backwards lets RemoveAt run inside the loop without skipping items; the loop
-            // does not stop at the limit, so one frame can spawn past maxActiveGuardians.
+            // Going backwards lets RemoveAt run inside the loop without skipping items; each spawn
+            // checks the limit, so one frame never spawns past maxActiveGuardians.
             for (int i = guardianSpawnEvents.Count - 1; i >= 0; i--)
             {
                 EnemySpawnEvent eventData = (EnemySpawnEvent)guardianSpawnEvents[i];
-                if (timer >= eventData.spawnTime) 
+                if (timer >= eventData.spawnTime && activeGuardians < maxActiveGuardians) 
                 {
                     activeGuardians ++;
                     GameObject enemyObject = (GameObject) Instantiate( eventData.enemyObject, 

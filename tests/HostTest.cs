@@ -22,6 +22,17 @@ public abstract class HostTest
 		Engine.Start(scene);
 	}
 
+	/// <summary>
+	/// A level reached from the title, with training mode set first; none of its frames has run.
+	/// </summary>
+	protected void StartWith(string level, bool training)
+	{
+		Start("Title");
+		AppManager.Instance.isTrainingMode = training;
+		Application.LoadLevel(level);
+		Engine.Step();
+	}
+
 	protected void Do(params string[] commands)
 	{
 		foreach (string command in commands)
@@ -50,6 +61,26 @@ public abstract class HostTest
 		new EnemySpawner.EnemySpawnEvent(prefab, 0, pctX, pctY).Activate();
 		GameObject[] all = GameObject.FindGameObjectsWithTag(prefab.tag);
 		return all[all.Length - 1];
+	}
+
+	/// <summary>
+	/// Puts the hero where its bullet's own aim (MathHelper's target point) meets the still target,
+	/// then fires.
+	/// </summary>
+	protected static void ShootAt(GameObject target)
+	{
+		Vector3 t = target.transform.position;
+		float k = (t.z + 8.7f) / 23.7f;
+		System.Func<float, float> missBy = y => System.Math.Abs(y + (MathHelper.Instance.GetTargetPosition(0, (y - 0.5f) / 1.05f).y - y) * k - t.y);
+		float best = 0.5f;
+		for (float y = 0.5f; y <= 1.55f; y += 0.01f)
+		{
+			best = missBy(y) < missBy(best) ? y : best;
+		}
+		HeroController.Instance.transform.position = new Vector3(t.x, best, -8.7f);
+		Engine.KeyDown(KeyCode.Space);
+		Engine.Step();
+		Engine.KeyUp(KeyCode.Space);
 	}
 
 	/// <summary>

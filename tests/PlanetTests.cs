@@ -98,11 +98,7 @@ public class PlanetTests : HostTest
 	[InlineData("Sun", false, 90)]
 	public void EachPlanetBuildsItsTimelineThenBossesAndTheBridge(string level, bool training, int entries)
 	{
-		Start("Title");
-		AppManager.Instance.isTrainingMode = training;
-		Application.LoadLevel(level);
-		Engine.Step();
-
+		StartWith(level, training);
 		ArrayList timeline = Timeline();
 		Assert.Equal(entries + 4, timeline.Count);
 		float last = 0;
