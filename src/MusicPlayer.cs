@@ -77,8 +77,8 @@ public class MusicPlayer: MonoBehaviour
     {
         audio.loop = false;
         nextClip = clip;
-        // Both operands are ints, so the division truncates to whole seconds before Invoke.
-        float remaining = ( audio.clip.samples - audio.timeSamples ) / audio.clip.frequency;
+        // Divided as floats, so the wait keeps its fraction of a second.
+        float remaining = ( audio.clip.samples - audio.timeSamples ) / (float)audio.clip.frequency;
         Invoke( "PlayQueuedClip", remaining );
     }
 

@@ -46,10 +46,12 @@ public class PrintOnScreen : MonoBehaviour {
 
     void OnEnable() 
     {
+        Application.RegisterLogCallback(HandleLog);
     }
 
     void OnDisable()
     {
+        Application.RegisterLogCallback(null);
     }
 
     /// <summary>

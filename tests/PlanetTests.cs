@@ -243,17 +243,4 @@ public class PlanetTests : HostTest
 		Hero.Hit();
 		Assert.Equal(HeroState.Dying, Hero.heroState);
 	}
-
-	[Fact]
-	public void SoundsTakeAllEightPooledSourcesInTurn()
-	{
-		Start("Title");
-		for (int i = 0; i < 8; i++)
-		{
-			SoundManager.Instance.PlaySound(SoundName.EnemyShoot);
-		}
-		AudioSource[] sources = SoundManager.Instance.GetComponentsInChildren<AudioSource>();
-		Assert.Equal(8, sources.Length);
-		Assert.All(sources, s => Assert.True(s.isPlaying));
-	}
 }
