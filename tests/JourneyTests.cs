@@ -50,9 +50,10 @@ public class JourneyTests : HostTest
 		Assert.False(GameManager.Instance.isBossBattleActive);
 
 		Assert.True(Until(() => lines.Contains("sound: RainbowBridgeStart"), 8));
-		float activated = Time.time;
-		Assert.True(Until(() => Application.loadedLevelName == "UranusBridge", 5));
-		Assert.Equal(3.3f, Time.time - activated, 1);
+		Do("wait 3.2");
+		Assert.Equal("Neptune", Application.loadedLevelName);
+		Do("wait 0.2");
+		Assert.Equal("UranusBridge", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return 1f / 60f; } }
-		public static float time { get { return (float)Engine.time; } }
 	}
 
 	public enum KeyCode
