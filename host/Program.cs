@@ -33,7 +33,15 @@ public static class Program
 
 		Engine.SetScreen(1280, 720);
 		Scenes.Register(debug);
-		Engine.Start(scene);
+		try
+		{
+			Engine.Start(scene);
+		}
+		catch (ArgumentException e)
+		{
+			Console.Error.WriteLine(e.Message);
+			return 1;
+		}
 
 		string line;
 		while ((line = Console.ReadLine()) != null && Command(line))

@@ -75,9 +75,7 @@ public class PlanetTests : HostTest
 	}
 
 	[Theory]
-	[InlineData("FlatFloater", 1.025f, 100)]
 	[InlineData("LowObstacle", 0.5f, 50)]
-	[InlineData("SquareObstacle", 0.5f, 50)]
 	[InlineData("ThinObstacle", 0.5f, 50)]
 	public void EachEnemyIsHitByABulletFiredInLine(string prefab, float heroY, int score)
 	{

@@ -173,7 +173,7 @@ public class ScreenTests : HostTest
 
 		hold.SetSpriteXY(3, 0);
 		Vector2[] uv = hold.GetComponent<MeshFilter>().mesh.uv;
-		Assert.Equal("(0.38, 0.00) (0.50, 1.00) (0.50, 0.00) (0.38, 1.00)", string.Join(" ", Array.ConvertAll(uv, u => u.ToString())));
+		Assert.Equal("0.375,0 0.5,1 0.5,0 0.375,1", string.Join(" ", Array.ConvertAll(uv, u => u.x + "," + u.y)));
 
 		Do("wait 1.1");
 		Assert.Equal(7, hold.currentFrame);

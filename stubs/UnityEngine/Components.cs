@@ -19,13 +19,12 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 
-		internal Bounds box
+		internal Bounds box { get { return Box(transform); } }
+
+		internal static Bounds Box(Transform t)
 		{
-			get
-			{
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
-			}
+			Vector3 s = t.lossyScale;
+			return new Bounds(t.position, new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
 		}
 	}
 
@@ -79,14 +78,10 @@ namespace UnityEngine
 		public Material material { get { return ownMaterial; } set { ownMaterial = new Material(value); } }
 		public Material[] materials { get { return new Material[] { ownMaterial }; } }
 
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
-			}
-		}
+		/// <summary>
+		/// A box from the position and world scale, as a collider's.
+		/// </summary>
+		public Bounds bounds { get { return Collider.Box(transform); } }
 
 		internal override Component CloneFor(GameObject go)
 		{
