@@ -75,17 +75,17 @@ public class PlanetTests : HostTest
 	}
 
 	[Theory]
-	[InlineData("LowObstacle", 0.5f, 50)]
-	[InlineData("ThinObstacle", 0.5f, 50)]
-	public void EachEnemyIsHitByABulletFiredInLine(string prefab, float heroY, int score)
+	[InlineData("LowObstacle")]
+	[InlineData("ThinObstacle")]
+	public void AnObstacleIsHitByABulletFiredAlongTheGround(string prefab)
 	{
-		Fly("Neptune", heroY);
-		GameObject enemy = Spawn((GameObject)typeof(EnemySpawner).GetField(prefab).GetValue(EnemySpawner.Instance), 0, 0.5f);
+		Fly("Neptune", 0.5f);
+		GameObject obstacle = Spawn((GameObject)typeof(EnemySpawner).GetField(prefab).GetValue(EnemySpawner.Instance), 0, 0);
 		Do("press Space");
 
-		Assert.True(Until(() => !enemy, 3));
+		Assert.True(Until(() => !obstacle, 3));
 		Assert.Equal(HeroState.Shooting, Hero.heroState);
-		Assert.Equal(score, (int)ScoreManager.Instance.score);
+		Assert.Equal(50, (int)ScoreManager.Instance.score);
 	}
 
 	[Theory]
