@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -7,11 +8,6 @@ using Xunit;
 public class JourneyTests : HostTest
 {
 	static HeroController Hero { get { return HeroController.Instance; } }
-
-	static object Private(object target, string field)
-	{
-		return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-	}
 
 	[Fact]
 	public void ShootingTheBossesOpensTheBridgeToTheNextLevel()
@@ -90,7 +86,7 @@ public class JourneyTests : HostTest
 	{
 		StartWith(level, training);
 		RainbowSpawner.Instance.gameObject.SendMessage("Start");
-		ArrayList queue = (ArrayList)Private(RainbowSpawner.Instance, "guardianSpawnEvents");
+		ArrayList queue = (ArrayList)typeof(RainbowSpawner).GetField("guardianSpawnEvents", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RainbowSpawner.Instance);
 
 		Assert.Equal(guardians, queue.Count);
 		for (int i = 1; i < queue.Count; i++)
@@ -125,13 +121,24 @@ public class JourneyTests : HostTest
 	public void GuardiansBobFireAndHurryByStage(string level, bool training, bool bob, bool fire, float delayMin, float delayMax)
 	{
 		StartWith(level, training);
-		EnemyGuardian guardian = ((GameObject)UnityEngine.Object.Instantiate(RainbowSpawner.Instance.GuardianObject)).GetComponent<EnemyGuardian>();
-		Engine.Step();
+		// Far ahead, so it never reaches its stop, where it would fire.
+		Transform guardian = ((GameObject)UnityEngine.Object.Instantiate(RainbowSpawner.Instance.GuardianObject, new Vector3(0, 2, 1000), Quaternion.identity)).transform;
+		var delays = new List<float>();
+		for (int frame = 0, lastShot = 0; frame <= 600; frame++)
+		{
+			Engine.Step();
+			if (Array.FindAll(UnityEngine.Object.FindObjectsOfType<EnemyBullet>(), bullet => bullet.transform.position.z > 500).Length > delays.Count)
+			{
+				delays.Add((frame - lastShot) / 60f);
+				lastShot = frame;
+			}
+		}
 
-		Assert.Equal(bob, (bool)Private(guardian, "canOscillate"));
-		Assert.Equal(fire, (bool)Private(guardian, "canFire"));
-		Assert.Equal(delayMin, (float)Private(guardian, "fireDelayMin"), 3);
-		Assert.Equal(delayMax, (float)Private(guardian, "fireDelayMax"), 3);
+		Assert.Equal(bob, guardian.position.y != 2);
+		// Delays fill the stage's range.
+		Assert.All(delays, delay => Assert.InRange(delay, delayMin - 0.02f, delayMax + 0.02f));
+		Assert.Equal(fire, delays.Exists(delay => delay < (delayMin + delayMax) / 2));
+		Assert.Equal(fire, delays.Exists(delay => delay > (delayMin + delayMax) / 2));
 	}
 
 	[Fact]
@@ -204,20 +211,12 @@ public class JourneyTests : HostTest
 	public void SignInReadsTheUserAndSubmitsASecondLater()
 	{
 		Start("Title");
-		Do("send \"KongregateManager (PERSISTENT)\" OnKongregateWebAPILoaded 123|ann");
-		Assert.Contains(lines, l => l.EndsWith("currentKongregatePlayerID is 123');"));
-		Assert.Contains(lines, l => l.EndsWith("webUsername is ann');"));
+		Do("send \"KongregateManager (PERSISTENT)\" OnKongregateWebAPILoaded 7|o'b\\c");
+		Assert.Contains(lines, l => l.EndsWith("currentKongregatePlayerID is 7');"));
+		Assert.Contains(lines, l => l.EndsWith("webUsername is o\\'b\\\\c');"));
 		Do("wait 0.9");
 		Assert.DoesNotContain(lines, l => l.Contains("stats.submit"));
 		Do("wait 0.2");
 		Assert.Contains("eval: kongregate.stats.submit('Final Score', 0);", lines);
-	}
-
-	[Fact]
-	public void TheNameIsEscapedForThePage()
-	{
-		Start("Title");
-		Do("send \"KongregateManager (PERSISTENT)\" OnKongregateWebAPILoaded 7|o'b\\c");
-		Assert.Contains(lines, l => l.EndsWith("webUsername is o\\'b\\\\c');"));
 	}
 }

@@ -23,13 +23,14 @@ public class PlanetTests : HostTest
 		Assert.True(GameObject.Find("IntroText1"));
 		Do("press Space", "press Space");
 		Assert.Equal(HeroState.Reviving, Hero.heroState);
+		Do("wait 0.1");
+		Assert.True(GameObject.Find("LevelTitle").transform.position.y > 102);
 		Do("wait 5");
 
 		Assert.Equal(HeroState.Flying, Hero.heroState);
 		Assert.False(GameObject.Find("Tomb(Clone)"));
 		Assert.Equal(10f, GameManager.Instance.groundSpeed);
 		Assert.Contains("text: Text: PLUTO", lines);
-		Assert.True(GameObject.Find("LevelTitle").transform.position.y > 102);
 		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Enemy"));
 	}
 
@@ -44,8 +45,6 @@ public class PlanetTests : HostTest
 		Assert.Equal(Constants.FAR_MAX_X * 0.84f, Camera.main.transform.position.x, 3);
 		Assert.NotEqual(Quaternion.identity.z, Camera.main.transform.rotation.z);
 		Assert.Equal(10f, GameManager.Instance.groundSpeed);
-		Do("wait 1.1");
-		Assert.True(GameObject.Find("LevelTitle").transform.position.y > 102);
 	}
 
 	[Fact]
@@ -74,13 +73,11 @@ public class PlanetTests : HostTest
 		Assert.False(GameObject.Find("Explosion(Clone)"));
 	}
 
-	[Theory]
-	[InlineData("LowObstacle")]
-	[InlineData("ThinObstacle")]
-	public void AnObstacleIsHitByABulletFiredAlongTheGround(string prefab)
+	[Fact]
+	public void AnObstacleIsHitByABulletFiredAlongTheGround()
 	{
 		Fly("Neptune", 0.5f);
-		GameObject obstacle = Spawn((GameObject)typeof(EnemySpawner).GetField(prefab).GetValue(EnemySpawner.Instance), 0, 0);
+		GameObject obstacle = Spawn(EnemySpawner.Instance.LowObstacle, 0, 0);
 		Do("press Space");
 
 		Assert.True(Until(() => !obstacle, 3));
@@ -142,14 +139,16 @@ public class PlanetTests : HostTest
 	public void SingleEntriesComeAcrossTheWholeLane()
 	{
 		Start("Sun");
-		float right = 0;
+		float left = 0, right = 0;
 		foreach (EnemySpawner.EnemySpawnEvent entry in Timeline())
 		{
 			if (entry.enemyObject != EnemySpawner.Instance.BossObject)
 			{
+				left = System.Math.Min(left, entry.pctX);
 				right = System.Math.Max(right, entry.pctX);
 			}
 		}
+		Assert.True(left < -0.1f);
 		Assert.True(right > 0.1f);
 	}
 

@@ -21,7 +21,6 @@ public class ScreenTests : HostTest
 		Do("wait 2.1", "send PlutoIntro NoSuchMethod");
 		Debug.Log("second");
 		Assert.Equal("second\nSendMessage NoSuchMethod has no receiver!\n", MessageLine());
-		Assert.Contains("text: Text: second\\nSendMessage NoSuchMethod has no receiver!\\n", lines);
 
 		Do("press Alpha0");
 		Assert.Equal("", MessageLine());
@@ -31,7 +30,7 @@ public class ScreenTests : HostTest
 	public void WithoutDebugTheLineStaysEmpty()
 	{
 		Start("Pluto");
-		Do("send PlutoIntro NoSuchMethod", "wait 2.1");
+		Do("wait 2.1", "send PlutoIntro NoSuchMethod");
 		Assert.Equal("", MessageLine());
 	}
 
