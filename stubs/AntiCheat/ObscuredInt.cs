@@ -25,7 +25,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredInt operator ++(ObscuredInt value) { return new ObscuredInt(value.Value + 1); }
 
 		public string ToString(string format) { return Value.ToString(format); }
-
-		public override string ToString() { return Value.ToString(); }
 	}
 }

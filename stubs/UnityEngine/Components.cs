@@ -52,7 +52,6 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		internal readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		public Material() { }
 
@@ -61,10 +60,10 @@ namespace UnityEngine
 			name = source.name;
 			color = source.color;
 			mainTexture = source.mainTexture;
-			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
-		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
+		// Nothing is drawn, so the offset is not kept.
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 	}
 
 	/// <summary>

@@ -33,8 +33,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public override string ToString() { return name; }
-
 		/// <summary>
 		/// Carried out at the end of the frame.
 		/// </summary>
@@ -410,19 +408,7 @@ namespace UnityEngine
 			position += relativeTo == Space.Self ? rotation * translation : translation;
 		}
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-			{
-				ownRotation = ownRotation * Quaternion.Euler(eulerAngles);
-			}
-			else
-			{
-				rotation = Quaternion.Euler(eulerAngles) * rotation;
-			}
-		}
+		public void Rotate(Vector3 eulerAngles) { ownRotation = ownRotation * Quaternion.Euler(eulerAngles); }
 
 		/// <summary>
 		/// A direct child by name.

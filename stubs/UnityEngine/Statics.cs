@@ -16,7 +16,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Return = 13,
 		Space = 32,
 		Alpha0 = 48,
@@ -83,7 +82,7 @@ namespace UnityEngine
 		public static int height { get; internal set; } = 720;
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log }
 
 	public static class Application
 	{
@@ -134,7 +133,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
 	}
 
 	public static class LayerMask
@@ -191,7 +189,6 @@ namespace UnityEngine
 				{
 					best = t;
 					hitInfo.collider = c;
-					hitInfo.distance = t;
 				}
 			}
 			return hitInfo.collider != null;
