@@ -139,7 +139,7 @@ public class EndingSequence : MonoBehaviour {
 							GroundExplosion, planetRef.transform.position, GroundExplosion.transform.rotation);
 
 						groundExplosion.transform.Rotate(Vector3.forward * i * 90);
-						groundExplosion.transform.Translate(transform.up * 2, Space.World);
+						groundExplosion.transform.Translate(groundExplosion.transform.up * 2, Space.World);
 						groundExplosion.transform.localScale = groundExplosion.transform.localScale * 3;
 					}
 

@@ -61,9 +61,9 @@ public class EnemyGuardian : MonoBehaviour {
 		if (canOscillate) {
 			transform.Translate(Vector3.up * moveSpeed * deltaTime);
 			
-			// Reverses at the band edges; a large frame step can carry it past lowY or highY
-			// before it turns.
-			if (transform.position.y >= highY || transform.position.y <= lowY) {
+			// Reverses at the band edges only while heading out of the band, so a step that
+			// carries it past lowY or highY turns it back once.
+			if ((transform.position.y >= highY && moveSpeed > 0) || (transform.position.y <= lowY && moveSpeed < 0)) {
 				moveSpeed = moveSpeed * -1;
 			}
 		}

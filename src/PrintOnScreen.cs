@@ -69,7 +69,7 @@ public class PrintOnScreen : MonoBehaviour {
             errorLog = logString + "\n(buffer reset)";
         }
 
-        if (AppManager.Instance.AllowDebugOptions)
+        if (AppManager.Instance.AllowDebugOptions && !showingDisplayText)
         {
             SetText(errorLog);
         }

@@ -80,7 +80,7 @@ public class ScoreManager : MonoBehaviour
     else
     {
       // The first death is free. Three deaths mean two continues, costing 2*2*100 = 400.
-      int continueCount = (int)deathCount - 1;
+      int continueCount = Mathf.Max((int)deathCount - 1, 0);
       return continueCount * continueCount * baseScore;
     }
   }

@@ -43,7 +43,8 @@ public class ScreenFade : MonoBehaviour
     isBecomingVisible = true;
     timer = 0;
     this.duration = duration;
-    SetFade(1);
+    // Starts clear; a zero duration is opaque at once.
+    SetFade(duration > 0 ? 0 : 1);
   }
 
   void BecomeInvisible (float duration)

@@ -38,6 +38,7 @@ public class ScreenTests : HostTest
 	public void TheLogStartsAgainPastTwoThousandCharacters()
 	{
 		Start("Pluto", true);
+		Do("wait 2.1");
 		Debug.Log(new string('a', 2000));
 		Debug.Log("next");
 		Assert.Equal("next\n(buffer reset)", MessageLine());

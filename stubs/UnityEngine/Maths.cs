@@ -126,6 +126,8 @@ namespace UnityEngine
 	{
 		public static float Abs(float f) { return Math.Abs(f); }
 
+		public static int Max(int a, int b) { return Math.Max(a, b); }
+
 		public static float Lerp(float a, float b, float t)
 		{
 			t = t < 0 ? 0 : (t > 1 ? 1 : t);
