@@ -247,7 +247,7 @@ public class EnemySpawner : MonoBehaviour {
 		/// The bool only chooses this overload; pctX stays 0 and is ignored because the pattern
 		/// sets the positions.
 		/// </summary>
-		public EnemySpawnEvent (GameObject enemyObject, float spawnTime, PatternType patternType, float pctY, bool meh) {
+		public EnemySpawnEvent (GameObject enemyObject, float spawnTime, PatternType patternType, float pctY, bool isPattern) {
 			this.enemyObject = enemyObject;
 			this.spawnTime = spawnTime;
 			this.patternType = patternType;

@@ -35,11 +35,11 @@ public class GroundMover : MonoBehaviour {
 	}
 
 	void LateUpdate() {
-		Vector3 tilePosition=transform.position;
+		Vector3 position=transform.position;
 
 		// Anything that scrolls behind the camera plane is destroyed so spawned objects do not
 		// pile up.
-		if (tilePosition.z < Camera.main.transform.position.z)
+		if (position.z < Camera.main.transform.position.z)
 		{
 			Destroy(gameObject);
 		}

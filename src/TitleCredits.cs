@@ -5,7 +5,7 @@ public class TitleCredits : MonoBehaviour
   const float duration = 3;
 
   string[] credits;
-  int i;
+  int creditIndex;
 
   float timer;
 
@@ -34,13 +34,13 @@ public class TitleCredits : MonoBehaviour
     if(timer >= duration)
     {
       timer = 0;
-      i++;
-      if(i >= credits.Length)
+      creditIndex++;
+      if(creditIndex >= credits.Length)
       {
-        i = 0;
+        creditIndex = 0;
       }
-      textMesh.text = credits[i];
-      shadowMesh.text = credits[i];
+      textMesh.text = credits[creditIndex];
+      shadowMesh.text = credits[creditIndex];
     }
   }
 }
