@@ -16,7 +16,7 @@ public class HeroBullet : MonoBehaviour {
 		// Maps the spawn position to roughly -1..1 on each axis so the bullet aims at the matching
 		// point ahead; y 0.5 to 1.55 maps to 0 to 1.
 		float normalizedX=transform.position.x/Constants.FAR_MAX_X;
-		float normalizedY=(transform.position.y-0.5f)/1.05f;
+		float normalizedY=(transform.position.y-Constants.NEAR_FLOOR)/(Constants.NEAR_CEILING-Constants.NEAR_FLOOR);
 		Vector3 targetPoint=MathHelper.Instance.GetTargetPosition(normalizedX,normalizedY);
 
 		translationVector=(targetPoint-transform.position).normalized;

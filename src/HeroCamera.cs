@@ -137,7 +137,7 @@ public class HeroCamera : MonoBehaviour {
 	public void ProcessGameplay() {
 		// Follows the hero at 84% of its x, so the hero drifts slightly toward the side it flies
 		// to.
-		transform.position=new Vector3(heroTransform.position.x*0.84f,1f,-10f);
+		transform.position=new Vector3(heroTransform.position.x*0.84f,baseY,startZ);
 
 		// Rolls against the direction of travel at 10 degrees per second, capped at the hero's
 		// maximum speed taken as degrees (7). With no input it returns to level at 20 degrees per

@@ -222,13 +222,13 @@ public class HeroController : MonoBehaviour {
 			}
 			
 			float yMove=velocityY*deltaTime;
-			if (transform.position.y+yMove>1.55f)
+			if (transform.position.y+yMove>Constants.NEAR_CEILING)
 			{
-				yMove=1.55f-transform.position.y;
+				yMove=Constants.NEAR_CEILING-transform.position.y;
 			}
-			else if (transform.position.y+yMove<0.5f)
+			else if (transform.position.y+yMove<Constants.NEAR_FLOOR)
 			{
-				yMove=0.5f-transform.position.y;
+				yMove=Constants.NEAR_FLOOR-transform.position.y;
 			}
 			
 			transform.Translate(Vector3.right*xMove);
