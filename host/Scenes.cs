@@ -17,9 +17,8 @@ public static class Scenes
 	public static void Register(bool debug)
 	{
 		allowDebugOptions = debug;
-		foreach (AppState state in Enum.GetValues<AppState>())
+		foreach (AppState level in Enum.GetValues<AppState>())
 		{
-			AppState level = state;
 			if (level == AppState.Title)
 			{
 				Engine.AddScene(level.ToString(), Title);
@@ -42,10 +41,9 @@ public static class Scenes
 	static void Title()
 	{
 		Managers();
-		Camera main = MainCamera(new Vector3(0, 10, -1200));
+		MainCamera(new Vector3(0, 10, -1200));
 		GuiCamera();
-		GameObject sun;
-		GameObject pluto = SolarSystem(out sun);
+		GameObject pluto = SolarSystem(out _);
 
 		TitleMenu menu = Make("TitleMenu", Vector3.zero, Vector3.one).AddComponent<TitleMenu>();
 		menu.planetPluto = pluto;

@@ -40,8 +40,6 @@ public class EnemyFloater : MonoBehaviour {
 			collider.enabled = false;
 		}
 
-		position = transform.position;
-
 		if (position.z < Camera.main.transform.position.z) {
 			Destroy(gameObject);
 		}

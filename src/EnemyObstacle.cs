@@ -14,8 +14,7 @@ public class EnemyObstacle : MonoBehaviour {
 
 	public void Hit () {
 		// The explosion is placed at height 1 regardless of the obstacle's own height.
-		var explosionPosition = transform.position;
-		explosionPosition = new Vector3(explosionPosition.x, 1f, transform.position.z);
+		var explosionPosition = new Vector3(transform.position.x, 1f, transform.position.z);
 
 		Instantiate(ExplosionObject, explosionPosition, ExplosionObject.transform.rotation);
 		// Obstacles are worth half the score of a floater or guardian.

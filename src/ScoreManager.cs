@@ -51,7 +51,7 @@ public class ScoreManager : MonoBehaviour
   public void AddScore (float multiplier)
   {
     // The fraction is truncated: a multiplier of 1.5 adds 150, and 0.015 adds 1.
-    score += (int)((float)baseScore * multiplier);
+    score += (int)(baseScore * multiplier);
     SetScoreText();
   }
 
