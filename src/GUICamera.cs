@@ -18,7 +18,7 @@ public class GUICamera : MonoBehaviour {
 		Instance = this;
 		viewportHeight = gameObject.GetComponent<Camera>().orthographicSize * 2;
 		// Width follows the screen aspect, e.g. height 10 on a 16:9 screen gives 17.8.
-		viewportWidth = viewportHeight * ((float)Screen.width / (float)Screen.height);
+		viewportWidth = viewportHeight * ((float)Screen.width / Screen.height);
 		screenCenter = new Vector3(0, transform.position.y, 0);
 	}
 
